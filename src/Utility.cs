@@ -1,0 +1,39 @@
+namespace BrilaRex;
+
+using System;
+using System.IO;
+using System.Net;
+
+using System.Xml.Serialization;
+
+public class Utility
+{
+    public static string CallApi(string apiUrl)
+    {
+        var myParameters = "";
+
+        var myUri = new Uri(apiUrl);
+        var myReq = (HttpWebRequest)WebRequest.Create(myUri);
+
+        myReq.Method = "POST";
+        myReq.ContentLength = myParameters.Length;
+        myReq.ContentType = "application/x-www-form-urlencoded";
+
+        var wr = (HttpWebResponse)myReq.GetResponse();
+        var strm = new StreamReader(wr.GetResponseStream());
+        var tm = strm.ReadToEnd();
+        return tm;
+    }
+    
+    public static T ToObject<T>(string xmlStr)
+    {
+        xmlStr = xmlStr.Replace("<br>", "");
+        xmlStr = xmlStr.Replace("<br/>", "");
+        var mySerializer = new XmlSerializer(typeof(T));
+        var myStringReader = new StringReader(xmlStr);
+
+        var restResult = (T)mySerializer.Deserialize(myStringReader);
+
+        return restResult;
+    }
+}
