@@ -6,7 +6,7 @@ using System.Net;
 
 using System.Xml.Serialization;
 
-public class Utility
+public static class Utility
 {
     public static string CallApi(string apiUrl)
     {
@@ -25,7 +25,7 @@ public class Utility
         return tm;
     }
     
-    public static T ToObject<T>(string xmlStr)
+    public static T ToObject<T>(this string xmlStr)
     {
         xmlStr = xmlStr.Replace("<br>", "");
         xmlStr = xmlStr.Replace("<br/>", "");
