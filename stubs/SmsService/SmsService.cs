@@ -21,7 +21,7 @@ public class Account
     public bool EmailActive, MobileActive, SiteClosed;
 }
 
-public class Owned { public int Id; public Account Owner; }
+class Owned { public int Id; public Account Owner; }
 class Group : Owned { public string Name; public Group Parent; }
 class Number : Owned { public Group Group; public string Mobile, Name; }
 class Sender : Owned { public string Name, Code; public bool Active; }
