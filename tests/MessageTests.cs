@@ -1,6 +1,5 @@
 using BrilaRex.Groups;
 using BrilaRex.Messages;
-using BrilaRex.Registration;
 using BrilaRex.Submit;
 
 namespace SmsClient.Tests;
@@ -29,11 +28,10 @@ public class MessageTests
         groups.AddNumbersToGroup(user, "pw", group, "0501,0502");
         Stand.Service.SetPoints(user, 5);
         string Send(DateTime at) => messages.SendMessageToGroup(user, "pw", "0", "Sale today", "Shop", 1, at, 0, "", group, 0).MessageIs;
-        string Points() => new Registration(Stand.Domain, Stand.Api).GetUser(user, "pw").User.Credit;
 
         Assert.Equal("2", Send(DateTime.Now));
         Assert.Equal("2", Send(DateTime.Now.AddDays(1)));
-        Assert.Equal("1", Points());
+        Assert.Equal("1", Stand.Points(user));
         Assert.Equal("104", messages.SendMessageToGroup(user, "pw", "0", "Again", "Shop", 1, DateTime.Now, 0, "", group, 0).Code);
 
         var archive = messages.GetArchivedMessages(user, "pw").MessageIs.Split('\n');
@@ -42,7 +40,7 @@ public class MessageTests
         Assert.Equal($"{later} Sale today\nheld 2", submit.GetLastArchived(user, "pw", "xml", 1).MessageIs);
         Assert.Equal("103", messages.DelteLastMessage(user, "pw", int.Parse(archive[0].Split(' ')[0])).Code);
         Assert.Equal("2", messages.DelteLastMessage(user, "pw", int.Parse(later)).MessageIs);
-        Assert.Equal("3", Points());
+        Assert.Equal("3", Stand.Points(user));
         Assert.Equal("", submit.GetLastArchived(user, "pw", "xml").MessageIs);
     }
 

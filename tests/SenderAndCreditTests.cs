@@ -1,6 +1,5 @@
 using BrilaRex.Credit;
 using BrilaRex.PointsCalculator;
-using BrilaRex.Registration;
 using BrilaRex.RemotControl;
 using BrilaRex.Submit;
 
@@ -12,8 +11,6 @@ public class SenderAndCreditTests
     readonly RemotControl remote = new(Stand.Domain, Stand.Api);
     readonly Credit credit = new(Stand.Domain, Stand.Api);
     readonly string user = Stand.NewUser();
-
-    string Points(string userName) => new Registration(Stand.Domain, Stand.Api).GetUser(userName, "pw").User.Credit;
 
     [Fact]
     public void SenderNamesAreActivatedListedMadeDefaultAndDeleted()
@@ -55,7 +52,7 @@ public class SenderAndCreditTests
     {
         Assert.Equal("0", credit.AskForCharge(user, "pw", "100", "1", "Sam", "55", 1, "2026-12-01", "bank", "50").Code);
         Assert.Equal("103", credit.BuyBayCard(user, "pw", "card", "secret").Code);
-        Assert.Equal("0", Points(user));
+        Assert.Equal("0", Stand.Points(user));
     }
 
     [Fact]
@@ -64,10 +61,10 @@ public class SenderAndCreditTests
         var other = Stand.NewUser();
         Stand.Service.SetPoints(user, 10);
         Assert.Equal("6", credit.TransportPoints(user, "pw", 4, other).MessageIs);
-        Assert.Equal("4", Points(other));
+        Assert.Equal("4", Stand.Points(other));
         Assert.Equal("104", credit.TransportPoints(user, "pw", 7, other).Code);
         Assert.Equal("103", credit.TransportPoints(user, "pw", 1, other + "-none").Code);
-        Assert.Equal("6", Points(user));
+        Assert.Equal("6", Stand.Points(user));
     }
 
     [Fact]

@@ -29,4 +29,7 @@ public static class Stand
         Assert.Equal("0", reply.ErrorNumber);
         return userName;
     }
+
+    /// <summary>The account's points as GetUser reads them.</summary>
+    public static string Points(string userName) => new Registration(Domain, Api).GetUser(userName, "pw").User.Credit;
 }
