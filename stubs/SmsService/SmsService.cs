@@ -278,7 +278,7 @@ public class SmsService
             ["addsender.php"] = q =>
             {
                 Auth(q);
-                var owner = accounts.FirstOrDefault(a => a.UserName == q["user"]) ?? throw No(103, "no such user");
+                var owner = Named(q["user"]);
                 var waiting = q["hascode"] == "1";
                 var s = new Sender { Owner = owner, Name = q.Need("sender"), Active = !waiting, Code = waiting ? q.Need("code") : null };
                 return Done(Add(senders, s).Id.ToString());
@@ -318,7 +318,7 @@ public class SmsService
             {
                 var a = Auth(q);
                 var points = q.Positive("pointswant");
-                var to = accounts.FirstOrDefault(x => x.UserName == q["User"]) ?? throw No(103, "no such user");
+                var to = Named(q["User"]);
                 if (points > a.Points) throw No(104, "not enough points");
                 a.Points -= points;
                 to.Points += points;
@@ -493,6 +493,8 @@ public class SmsService
 
     Account Auth(Query q) =>
         accounts.FirstOrDefault(a => a.UserName == q["username"] && a.Password == q["password"]) ?? throw No(101, "wrong user name or password");
+
+    Account Named(string userName) => accounts.FirstOrDefault(a => a.UserName == userName) ?? throw No(103, "no such user");
 
     Group GroupByCode(Query q) => groups.FirstOrDefault(g => g.Id == q.Int("groupCode")) ?? throw No(103, "no such group");
 
