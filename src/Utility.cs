@@ -19,8 +19,8 @@ public static class Utility
         myReq.ContentLength = myParameters.Length;
         myReq.ContentType = "application/x-www-form-urlencoded";
 
-        var wr = (HttpWebResponse)myReq.GetResponse();
-        var strm = new StreamReader(wr.GetResponseStream());
+        using var wr = (HttpWebResponse)myReq.GetResponse();
+        using var strm = new StreamReader(wr.GetResponseStream());
         var tm = strm.ReadToEnd();
         return tm;
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using BrilaRex.Groups;
 using BrilaRex.Messages;
 using BrilaRex.Submit;
@@ -30,7 +31,10 @@ public class MessageTests
         string Send(DateTime at) => messages.SendMessageToGroup(user, "pw", "0", "Sale today", "Shop", 1, at, 0, "", group, 0).MessageIs;
 
         Assert.Equal("2", Send(DateTime.Now));
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
         Assert.Equal("2", Send(DateTime.Now.AddDays(1)));
+        CultureInfo.CurrentCulture = culture;
         Assert.Equal("1", Stand.Points(user));
         Assert.Equal("104", messages.SendMessageToGroup(user, "pw", "0", "Again", "Shop", 1, DateTime.Now, 0, "", group, 0).Code);
 

@@ -26,6 +26,9 @@ public class SenderAndCreditTests
         Assert.Equal($"{active} Clinic active default", submit.GetAllSenders(user, "pw", "", "", "1", "2").MessageIs);
         Assert.Equal("0", submit.DeleteSender(user, "pw", int.Parse(waiting)).Code);
         Assert.Equal($"{active} Clinic active default", submit.GetAllSenders(user, "pw").MessageIs);
+
+        var reserved = submit.AddSender(user, "pw", "Tom & Jerry #1").MessageIs;
+        Assert.Equal($"{reserved} Tom & Jerry #1 waiting", submit.GetAllSenders(user, "pw", "", "& Jerry #").MessageIs);
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using BrilaRex.Models;
 
@@ -21,12 +22,12 @@ namespace BrilaRex.Messages
             string operatingsystem = "", int removeDoulication = 0, string recieverPhone = "")
         {
 
-            // dateTime.ToString() follows the current thread culture, so the same instant can be
-            // sent as "3/4/2024 1:05:00 PM" or "04.03.2024 13:05:00" depending on the machine.
+            // The date is written in the invariant culture ("03/04/2024 13:05:00"), whatever the
+            // machine's culture, so the service reads the same instant everywhere.
             var url = _domain + "/" + _specialApi + "/ApiSendGroup.php?return=xml&username=" + Encode(userName) +
                       "&password="
                       + Encode(password) + "&Unicode=" + Encode(uniCode) + "&message=" + Encode(messageText) +
-                      "&sender=" + Encode(senderName) + "&datetime=" + Encode(dateTime.ToString()) + "&offset=" + timeOffset + "&zoneis=" +
+                      "&sender=" + Encode(senderName) + "&datetime=" + Encode(dateTime.ToString(CultureInfo.InvariantCulture)) + "&offset=" + timeOffset + "&zoneis=" +
                       Encode(timeZone) + "&gid=" + groupId + "&mids=" + mids;
 
 

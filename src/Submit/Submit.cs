@@ -1,3 +1,4 @@
+using System;
 using BrilaRex.Models;
 
 namespace BrilaRex.Submit
@@ -15,7 +16,7 @@ namespace BrilaRex.Submit
         public Result ActivateSenderName(string userName, string password, int senderId, string activatioCode)
         {
             // Query parameter names keep the service's spelling; changing one breaks the call.
-            var url = _domain + @"/" + _specialApi + @"/ActiveSendername.php?return=xml&username=" + userName + "&password=" + password + "&Snderid=" + senderId + "&Activecode=" + activatioCode;
+            var url = _domain + @"/" + _specialApi + @"/ActiveSendername.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) + "&Snderid=" + senderId + "&Activecode=" + Encode(activatioCode);
             // The reply is parsed as Result XML with root SendSMS.
             var result = Utility.CallApi(url);
             var resultOut = Utility.ToObject<Result>(result);
@@ -23,14 +24,14 @@ namespace BrilaRex.Submit
         }
         public Result AddSender(string userName, string password, string senderName)
         {
-            var url = _domain + @"/" + _specialApi + @"/addSender.php?return=xml&username=" + userName + "&password=" + password + "&Sendername=" + senderName;
+            var url = _domain + @"/" + _specialApi + @"/addSender.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) + "&Sendername=" + Encode(senderName);
             var result = Utility.CallApi(url);
             var resultOut = Utility.ToObject<Result>(result);
             return resultOut;
         }
         public Result DeleteSender(string userName, string password, int senderId)
         {
-            var url = _domain + @"/" + _specialApi + @"/deleteSender.php?return=xml&username=" + userName + "&password=" + password + "&SenderId=" + senderId;
+            var url = _domain + @"/" + _specialApi + @"/deleteSender.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) + "&SenderId=" + senderId;
             var result = Utility.CallApi(url);
             var resultOut = Utility.ToObject<Result>(result);
             return resultOut;
@@ -40,7 +41,7 @@ namespace BrilaRex.Submit
         /// </summary>
         public Result GetAllSenders(string userName, string password, string senderType = "", string senderSearchName = "", string maxPerOne = "", string page = "")
         {
-            var url = _domain + @"/" + _specialApi + @"/GetAllSenders.php?return=xml&username=" + userName + "&password=" + password + "&SnderType=" + senderType + "&SenderSearchname=" + senderSearchName + "&maxperone=" + maxPerOne + "&page=" + page;
+            var url = _domain + @"/" + _specialApi + @"/GetAllSenders.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) + "&SnderType=" + Encode(senderType) + "&SenderSearchname=" + Encode(senderSearchName) + "&maxperone=" + Encode(maxPerOne) + "&page=" + Encode(page);
             var result = Utility.CallApi(url);
             var resultOut = Utility.ToObject<Result>(result);
             return resultOut;
@@ -49,7 +50,7 @@ namespace BrilaRex.Submit
         {
             // Here the caller chooses the return format, placed last; the reply is still parsed as
             // Result.
-            var url = _domain + @"/" + _specialApi + @"/getarchivelaster.php?username=" + userName + "&password=" + password + "&hangedBalance=" + hangedBalance + "&return=" + returnType;
+            var url = _domain + @"/" + _specialApi + @"/getarchivelaster.php?username=" + Encode(userName) + "&password=" + Encode(password) + "&hangedBalance=" + hangedBalance + "&return=" + Encode(returnType);
             var result = Utility.CallApi(url);
             var resultOut = Utility.ToObject<Result>(result);
             return resultOut;
@@ -57,7 +58,7 @@ namespace BrilaRex.Submit
 
         public Result SetDefaultSender(string userName, string password, string accountPassword, int senderId)
         {
-            var url = _domain + @"/" + _specialApi + @"/setDefultSender.php?return=xml&username=" + userName + "&password=" + password + "&password=" + accountPassword + @"&SenderId=" + senderId;
+            var url = _domain + @"/" + _specialApi + @"/setDefultSender.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) + "&password=" + Encode(accountPassword) + @"&SenderId=" + senderId;
             var result = Utility.CallApi(url);
             var resultOut = Utility.ToObject<Result>(result);
             return resultOut;
@@ -73,5 +74,12 @@ namespace BrilaRex.Submit
             _specialApi = specialApi;
         }
 
+        /// <summary>
+        /// Null becomes an empty string so the query key is still sent.
+        /// </summary>
+        private static string Encode(string value)
+        {
+            return value == null ? string.Empty : Uri.EscapeDataString(value);
+        }
     }
 }

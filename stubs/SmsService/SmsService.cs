@@ -341,7 +341,7 @@ public class SmsService
                 var points = Parts(text) * to.Count;
                 if (points > a.Points) throw No(104, "not enough points");
                 a.Points -= points;
-                var later = DateTime.TryParse(q["datetime"], out var at) && at > DateTime.Now;
+                var later = DateTime.TryParse(q["datetime"], CultureInfo.InvariantCulture, DateTimeStyles.None, out var at) && at > DateTime.Now;
                 Add(messages, new Message { Owner = a, Text = text, Later = later, Points = points });
                 if (!later) to.ForEach(n => Send(n.Mobile, $"{q["sender"]}: {text}"));
                 return Done(points.ToString());
