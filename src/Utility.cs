@@ -13,16 +13,15 @@ public static class Utility
         var myParameters = "";
 
         var myUri = new Uri(apiUrl);
-        var myReq = (HttpWebRequest)WebRequest.Create(myUri);
+        var myReq = WebRequest.Create(myUri);
 
         myReq.Method = "POST";
         myReq.ContentLength = myParameters.Length;
         myReq.ContentType = "application/x-www-form-urlencoded";
 
-        using var wr = (HttpWebResponse)myReq.GetResponse();
+        using var wr = myReq.GetResponse();
         using var strm = new StreamReader(wr.GetResponseStream());
-        var tm = strm.ReadToEnd();
-        return tm;
+        return strm.ReadToEnd();
     }
     
     public static T ToObject<T>(this string xmlStr)
@@ -32,8 +31,6 @@ public static class Utility
         var mySerializer = new XmlSerializer(typeof(T));
         var myStringReader = new StringReader(xmlStr);
 
-        var restResult = (T)mySerializer.Deserialize(myStringReader);
-
-        return restResult;
+        return (T)mySerializer.Deserialize(myStringReader);
     }
 }
