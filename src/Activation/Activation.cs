@@ -24,9 +24,9 @@ namespace BrilaRex.Activation
             // given to parse here.
             var url = _domain+ "/" + _specialApi + "/activateUserEmail.php?username="+
                       Encode(userName) + "&password=" + Encode(password) + "&acode=" + Encode(activationCode) + "&return=xml";
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
            
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
 
@@ -38,9 +38,9 @@ namespace BrilaRex.Activation
             var url = _domain + "/" + _specialApi + "/activateUserMobile.php?username="
                       + Encode(userName) + "&password=" + Encode(password) + "&acode=" + Encode(activationCode) + "&return=xml";
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
 
@@ -53,9 +53,9 @@ namespace BrilaRex.Activation
             var url = _domain + "/" + _specialApi + "/activateUserEmail.php?return=xml&username="
                       + Encode(userName) + "&password=" + Encode(password) + "&newPass=" + Encode(newPassword);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
 

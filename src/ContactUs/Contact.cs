@@ -22,9 +22,9 @@ namespace BrilaRex.ContactUs
                       + Encode(name)
                       + "&email=" + Encode(email) + "&inquiry_type=" + Encode(messageType) +
                       "&subject=" + Encode(messageTitle) + "&message_body=" + Encode(messageBody);
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
 

@@ -21,9 +21,9 @@ namespace BrilaRex.Groups
             var url = _domain + "/" + _specialApi +
                       "/deleteNumbersSelected.php?return=xml&username=" +
                       Encode(userName) + "&password=" + Encode(password) + "&numbers=" + Encode(numbersToDelete);
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
         /// <summary>
@@ -35,9 +35,9 @@ namespace BrilaRex.Groups
             var url = _domain + "/" + _specialApi + "/deletealgruopnumbers.php?return=xml&username=" + Encode(userName) +
                       "&password=" +
                       Encode(password) + "&id=" + subGroupId + "&parent=" + mainGroupId;
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
 
         }
@@ -49,9 +49,9 @@ namespace BrilaRex.Groups
 
             var url = _domain + "/" + _specialApi + "/deletegroup.php?return=xml&username="
                       + Encode(userName) + "&password=" + Encode(password) + "&id=" + subGroupId + "&parent=" + mainGroupId;
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
         /// <summary>
@@ -63,9 +63,9 @@ namespace BrilaRex.Groups
             var url = _domain + "/" + _specialApi + "/deleteNumber.php?return=xml&username=" +
                       Encode(userName) + "&password=" + Encode(password)
                       + "&id=" + number_db_id;
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
 
@@ -80,9 +80,9 @@ namespace BrilaRex.Groups
                       + Encode(userName) + "&password=" + Encode(password) + "&cName=" + Encode(contactName) +
                       "&mobile=" + Encode(mobileNum) + "&id=" + contactId + "&groupId=" + groupId;
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
         /// <summary>
@@ -96,9 +96,9 @@ namespace BrilaRex.Groups
                       "&arrange=" + Encode(arrangeStyle) + "&searchword=" + Encode(searchWord) + "&maxperone=" + Encode(maxPerOne) +
                       "&page=" + Encode(page);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
         /// <summary>
@@ -109,9 +109,9 @@ namespace BrilaRex.Groups
             var url = _domain + "/" + _specialApi +
                       "/getmaingroups.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
        
@@ -124,9 +124,9 @@ namespace BrilaRex.Groups
                       "/getsubgroups.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) +
                       "&gid=" + maingroupId;
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
         /// <summary>
@@ -139,9 +139,9 @@ namespace BrilaRex.Groups
                       "&password=" + Encode(password) +
                       "&toGroup=" + Encode(toGroupName) + "&numbersIds=" + Encode(numbersIds) + "&delRepeated=" + Encode(delRepeated);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
 
 
@@ -156,9 +156,9 @@ namespace BrilaRex.Groups
             + Encode(userName) + "&password=" + Encode(password) + "&id=" + groupId + "&name=" + Encode(newGroupName) + "&parent=" + mainGroupId;
 
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
 
 
@@ -172,9 +172,9 @@ namespace BrilaRex.Groups
                       "&password=" + Encode(password) + "&name=" + Encode(groupName)
                       + "&parent=" + parentGroupId;
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
         }
        /// <summary>
@@ -187,9 +187,9 @@ namespace BrilaRex.Groups
                       Encode(password) + "&gId=" + groupId + "&numbers=" + Encode(newNumber);
 
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
 
 
@@ -204,9 +204,9 @@ namespace BrilaRex.Groups
             var url = _domain + "/" + _specialApi + "/addmaingrups.php?username=" + Encode(userName) + "&password=" +
                       Encode(password) + "&name=" + Encode(groupName) + "&return=xml";
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            ReplayResult result = Utility.ToObject<ReplayResult>(postData);
+            ReplayResult result = Utility.ToObject<ReplayResult>(answer);
             return result;
 
         }

@@ -31,9 +31,9 @@ namespace BrilaRex.Messages
                       Encode(timeZone) + "&gid=" + groupId + "&mids=" + mids;
 
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
         /// <summary>
@@ -44,9 +44,9 @@ namespace BrilaRex.Messages
             var url = _domain + "/" + _specialApi + "/updatefavorSMS.php?return=xml&username=" + Encode(userName) +
                       "&password=" + Encode(password) + "&msgid=" + messageId + "&textmsg=" + Encode(newMessageText);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
 
@@ -59,9 +59,9 @@ namespace BrilaRex.Messages
             var url = _domain + "/" + _specialApi + "/countSMSPoints.php?return=xml&username=" +
                       Encode(userName) + "&password=" + Encode(password) + "&message=" + Encode(messageText) + "&numbers=" + Encode(numbers);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
         /// <summary>
@@ -75,9 +75,9 @@ namespace BrilaRex.Messages
                       Encode(password) + "&gsubid=" + Encode(subGroupId) + "&searchword=" + Encode(searchWord) + "&maxperone=" + Encode(maxPerOne) +
                       "&page=" + Encode(page);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
         /// <summary>
@@ -88,9 +88,9 @@ namespace BrilaRex.Messages
             var url = _domain + "/" + _specialApi +
                       "/getarchive.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
         /// <summary>
@@ -102,9 +102,9 @@ namespace BrilaRex.Messages
                       "&password=" + Encode(password) + "&SnderType=" +
                       Encode(senderType) + "&SenderSearchname=" + Encode(senderSearchName) + "&maxperone=" + Encode(maxPerOne) + "&page=" + Encode(page);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
         /// <summary>
@@ -118,9 +118,9 @@ namespace BrilaRex.Messages
                       + "&password=" + Encode(password) + "&msgid=" + messageId;
 
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
 
@@ -133,9 +133,9 @@ namespace BrilaRex.Messages
             var url = _domain + "/" + _specialApi + "/deletefavorMSG.php?return=xml&username=" +
                       Encode(userName) + "&password=" + Encode(password) + "&msgid=" + messageId;
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
 
         }
@@ -148,9 +148,9 @@ namespace BrilaRex.Messages
             var url = _domain + "/" + _specialApi + "/addfavorSMS.php?return=xml&username=" +
                       Encode(userName) + "&password=" + Encode(password) + "&textmsg=" + Encode(messageText);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
 
 
@@ -163,9 +163,9 @@ namespace BrilaRex.Messages
             var url = _domain + "/" + _specialApi +
             "/getreadymsgmaincats.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password);
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
         /// <summary>
@@ -177,9 +177,9 @@ namespace BrilaRex.Messages
                       "/getreadymsgsub.php?return=xml&username=" + Encode(userName) + "&password=" + Encode(password) + "&gid=" +
                       mainGroupId;
 
-            string postData = Utility.CallApi(url);
+            string answer = Utility.CallApi(url);
 
-            Result result = Utility.ToObject<Result>(postData);
+            Result result = Utility.ToObject<Result>(answer);
             return result;
         }
 
